@@ -25,6 +25,9 @@ namespace WindowsFormsApplication1
         public CheckForUpdateForm()
         {
             InitializeComponent();
+            // Mono's LinkLabel draws text of several lines whole only when it is aligned top left.
+            if (Type.GetType("Mono.Runtime") != null)
+                this.llStatus.TextAlign = ContentAlignment.TopLeft;
             this.Padding = new Padding(2);
             this.llStatus.Text = "Checking for updates.\n\nPlease wait...";
             // An empty link area leaves nothing clickable until a download link is shown.
@@ -44,13 +47,13 @@ namespace WindowsFormsApplication1
             if (DORDADEXAsyncRequest.IsLoading)
                 return;
 
-            new DORDADEXAsyncRequest().Load("https://updates.example/php/update.php?api=2&" +  version, requestID, callback, forceCheck);
+            new DORDADEXAsyncRequest().Load(StereoStitchLive_windows.Properties.Settings.Default.UpdateServer + "/php/update.php?api=2&" +  version, requestID, callback, forceCheck);
         }
 
         public void ShowDownloadLink(System.Version serverVersion, string versionName, string[] whatsNew)
         {
             llStatus.Text = "A newer version of StereoStitch Live v" + serverVersion.ToString() + " is now available for download\n\n";
-            string link = "https://updates.example/software/StereoStitchLive_v" + serverVersion.ToString() + versionName + ".zip";
+            string link = StereoStitchLive_windows.Properties.Settings.Default.UpdateServer + "/software/StereoStitchLive_v" + serverVersion.ToString() + versionName + ".zip";
             llStatus.Text += link;
             // Computed before more text is appended, so the link area covers exactly the link.
             llStatus.LinkArea = new LinkArea(llStatus.Text.Length - link.Length,
