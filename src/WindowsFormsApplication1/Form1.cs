@@ -72,11 +72,18 @@ namespace WindowsFormsApplication1
                 updateForm.ShowNoInternet();
         }
 
+        /// <summary>
+        /// A dialog loses its windows when it closes, and the tiles fill their lists only in their
+        /// first Load; so the inputs are kept open but hidden, and this form waits while they show.
+        /// </summary>
         private void btnInputs_Click(object sender, EventArgs e)
         {
             if (inputForm == null)
+            {
                 inputForm = new InputForm();
-            inputForm.ShowDialog(this);
+                inputForm.VisibleChanged += (s, a) => Enabled = !inputForm.Visible;
+            }
+            inputForm.Show(this);
         }
 
         private void btnOutputPreview_Click(object sender, EventArgs e)

@@ -43,6 +43,20 @@ namespace WindowsFormsApplication1
             this.ClientSize = new Size(i * CameraInputComponent.w, CameraInputComponent.h);
         }
 
+        /// <summary>
+        /// Closing by the user only hides the form: its tiles keep their windows, so their Load,
+        /// which fills their lists, runs once.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            base.OnFormClosing(e);
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                Hide();
+            }
+        }
+
         private void Tile_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (e.Checked)
