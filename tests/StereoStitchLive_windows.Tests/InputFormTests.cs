@@ -9,14 +9,6 @@ namespace StereoStitchLive_windows.Tests
 {
     public class InputFormTests
     {
-        static InputForm ShowInputs(Form1 form)
-        {
-            Ui.Click(form, "btnInputs");
-            InputForm inputs = Ui.Open<InputForm>();
-            Ui.Pump(() => inputs.Visible);
-            return inputs;
-        }
-
         static string[] Formats(CameraInputComponent tile)
         {
             return tile.Controls.OfType<ComboBox>().Single().Items.Cast<object>().Select(i => i.ToString()).ToArray();
@@ -28,7 +20,7 @@ namespace StereoStitchLive_windows.Tests
             Ui.SetAutomaticUpdates(false);
             using (Form1 form = Ui.StartRegistered())
             {
-                InputForm inputs = ShowInputs(form);
+                InputForm inputs = Ui.Show<InputForm>(form, "btnInputs");
                 CameraInputComponent[] tiles = inputs.Controls.OfType<CameraInputComponent>().ToArray();
                 Assert.Equal(new[] { "Camera 1", "Camera 2" }, tiles.Select(t => t.DeviceName));
                 Assert.Equal(new[] { "1280x720 29.97 fps (YUY2)", "1920x1080 30 fps (MJPG)", "640x480 60 fps (RGB32)" }, Formats(tiles[0]));
@@ -49,7 +41,7 @@ namespace StereoStitchLive_windows.Tests
                 Assert.False(form.Enabled);
                 inputs.Close();
                 Assert.True(form.Enabled);
-                Assert.Same(inputs, ShowInputs(form));
+                Assert.Same(inputs, Ui.Show<InputForm>(form, "btnInputs"));
                 Assert.Equal(3, Formats(tiles[0]).Length);
                 inputs.Dispose();
             }
@@ -60,7 +52,7 @@ namespace StereoStitchLive_windows.Tests
         {
             Ui.SetAutomaticUpdates(false);
             using (Form1 form = Ui.StartRegistered())
-            using (InputForm inputs = ShowInputs(form))
+            using (InputForm inputs = Ui.Show<InputForm>(form, "btnInputs"))
             {
                 CameraInputComponent tile = inputs.Controls.OfType<CameraInputComponent>().Last();
                 Rectangle normal = tile.Bounds;

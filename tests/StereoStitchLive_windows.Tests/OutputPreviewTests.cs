@@ -9,14 +9,6 @@ namespace StereoStitchLive_windows.Tests
 {
     public class OutputPreviewTests
     {
-        static OutputForm OpenPreview(Form1 form)
-        {
-            Ui.Click(form, "btnOutputPreview");
-            OutputForm output = Ui.Open<OutputForm>();
-            Ui.Pump(() => output.Visible);
-            return output;
-        }
-
         [Fact]
         public void OutputPreviewBorrowsThePreviewAndGivesItBack()
         {
@@ -27,7 +19,7 @@ namespace StereoStitchLive_windows.Tests
                 Button button = Ui.Find<Button>(form, "btnOutputPreview");
                 Rectangle place = preview.Bounds;
 
-                OutputForm output = OpenPreview(form);
+                OutputForm output = Ui.Show<OutputForm>(form, "btnOutputPreview");
                 Assert.Same(output, preview.Parent);
                 Assert.False(button.Enabled);
 
@@ -44,7 +36,7 @@ namespace StereoStitchLive_windows.Tests
         {
             Ui.SetAutomaticUpdates(false);
             using (Form1 form = Ui.StartRegistered())
-            using (OutputForm output = OpenPreview(form))
+            using (OutputForm output = Ui.Show<OutputForm>(form, "btnOutputPreview"))
             {
                 Rectangle windowed = output.Bounds;
                 MethodInfo keyUp = typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance);

@@ -99,5 +99,15 @@ namespace StereoStitchLive_windows.Tests
         {
             Find<Button>(form, button).PerformClick();
         }
+
+        /// <summary>
+        /// Clicks the button and returns the form of type T that it shows.
+        /// </summary>
+        public static T Show<T>(Form form, string button) where T : Form
+        {
+            Click(form, button);
+            Pump(() => Open<T>() != null && Open<T>().Visible);
+            return Open<T>();
+        }
     }
 }
