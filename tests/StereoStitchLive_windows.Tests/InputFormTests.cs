@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using WindowsFormsApplication1;
 using Xunit;
@@ -57,13 +56,11 @@ namespace StereoStitchLive_windows.Tests
                 CameraInputComponent tile = inputs.Controls.OfType<CameraInputComponent>().Last();
                 Rectangle normal = tile.Bounds;
                 Assert.Equal(new Rectangle(CameraInputComponent.w, 0, CameraInputComponent.w, CameraInputComponent.h), normal);
-                MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
-
-                click.Invoke(tile.OGLControl, new object[] { System.EventArgs.Empty });
+                Ui.Raise(tile.OGLControl, "OnClick", System.EventArgs.Empty);
                 Assert.Equal(new Rectangle(Point.Empty, inputs.ClientSize), tile.Bounds);
                 Assert.Equal(0, tile.Controls.OfType<ComboBox>().Single().Width);
 
-                click.Invoke(tile.OGLControl, new object[] { System.EventArgs.Empty });
+                Ui.Raise(tile.OGLControl, "OnClick", System.EventArgs.Empty);
                 Assert.Equal(normal, tile.Bounds);
                 Assert.Equal(CameraInputComponent.w - 20, tile.OGLControl.Width);
             }

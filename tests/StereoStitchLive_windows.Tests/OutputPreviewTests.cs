@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using OpenTK;
 using WindowsFormsApplication1;
@@ -39,13 +38,11 @@ namespace StereoStitchLive_windows.Tests
             using (OutputForm output = Ui.Show<OutputForm>(form, "btnOutputPreview"))
             {
                 Rectangle windowed = output.Bounds;
-                MethodInfo keyUp = typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance);
-
-                keyUp.Invoke(output, new object[] { new KeyEventArgs(Keys.F11) });
+                Ui.Raise(output, "OnKeyUp", new KeyEventArgs(Keys.F11));
                 Assert.Equal(FormBorderStyle.None, output.FormBorderStyle);
                 Assert.Equal(Screen.FromControl(output).Bounds, output.Bounds);
 
-                keyUp.Invoke(output, new object[] { new KeyEventArgs(Keys.F11) });
+                Ui.Raise(output, "OnKeyUp", new KeyEventArgs(Keys.F11));
                 Assert.Equal(FormBorderStyle.Sizable, output.FormBorderStyle);
                 Assert.Equal(windowed, output.Bounds);
                 output.Close();

@@ -101,6 +101,14 @@ namespace StereoStitchLive_windows.Tests
         }
 
         /// <summary>
+        /// Raises an input event as Windows Forms does, through the control's protected On method.
+        /// </summary>
+        public static void Raise(Control control, string onMethod, EventArgs e)
+        {
+            typeof(Control).GetMethod(onMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        /// <summary>
         /// Clicks the button and returns the form of type T that it shows.
         /// </summary>
         public static T Show<T>(Form form, string button) where T : Form

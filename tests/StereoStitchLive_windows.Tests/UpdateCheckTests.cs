@@ -27,8 +27,13 @@ namespace StereoStitchLive_windows.Tests
 
         static string CheckOnDemand(Form1 form)
         {
-            Ui.Click(form, "btnCheckForUpdates");
             LinkArea link;
+            return CheckOnDemand(form, out link);
+        }
+
+        static string CheckOnDemand(Form1 form, out LinkArea link)
+        {
+            Ui.Click(form, "btnCheckForUpdates");
             return Answer(out link);
         }
 
@@ -39,9 +44,8 @@ namespace StereoStitchLive_windows.Tests
             using (ReleaseServer server = new ReleaseServer((Own.Major + 1) + ".0\n_beta\nFaster stitching\nNew anaglyph mode\n"))
             using (Form1 form = Ui.StartRegistered())
             {
-                Ui.Click(form, "btnCheckForUpdates");
                 LinkArea area;
-                string text = Answer(out area);
+                string text = CheckOnDemand(form, out area);
                 string link = server.Address + "/software/StereoStitchLive_v" + (Own.Major + 1) + ".0_beta.zip";
                 Assert.Equal(link, text.Substring(area.Start, area.Length));
                 Assert.Contains("What's New\n----------------\nFaster stitching\nNew anaglyph mode\n", text);
