@@ -47,6 +47,13 @@ namespace OpenTK
             Context.SwapBuffers();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && context != null)
+                context.Dispose();
+            base.Dispose(disposing);
+        }
+
         /// <summary>
         /// Reading Handle creates the control's X window, so this also works before it is shown.
         /// </summary>

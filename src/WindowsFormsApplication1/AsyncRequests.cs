@@ -35,7 +35,7 @@ namespace WindowsFormsApplication1
         DORDADEXAsyncRequestCallback callback;
         const int BUFFER_SIZE = 1024;
         public static bool IsLoading = false;
-        static ManualResetEvent evt = new ManualResetEvent(false);
+        static AutoResetEvent evt = new AutoResetEvent(false);
         bool forceCheck;
 
         public void Load(string url, int requestID, DORDADEXAsyncRequestCallback callback, bool forceCheck)
@@ -64,7 +64,13 @@ namespace WindowsFormsApplication1
                     AsyncCallback(RespCallback), rs);
 
 
-                evt.WaitOne();
+                // BeginGetResponse ignores Timeout, so the wait gives up after it and aborts the
+                // request; RespCallback then reports the failure and sets evt.
+                if (!evt.WaitOne(request.Timeout))
+                {
+                    request.Abort();
+                    evt.WaitOne();
+                }
                 IsLoading = false;
                 return;
 
@@ -102,13 +108,23 @@ namespace WindowsFormsApplication1
         void ReadCallBack(IAsyncResult asyncResult)
         {
             RequestState rs = (RequestState)asyncResult.AsyncState;
-            int read = rs.ResponseStream.EndRead(asyncResult);
+            int read;
+            try
+            {
+                read = rs.ResponseStream.EndRead(asyncResult);
+            }
+            catch (Exception)
+            {
+                // A connection lost while the body is read reports false with empty data.
+                rs.ResponseStream.Close();
+                this.callback.onRequestFinished(false, forceCheck, requestID, new StringBuilder());
+                return;
+            }
             if (read > 0)
             {
                 char[] charBuffer = new char[BUFFER_SIZE];
-                rs.StreamDecode.GetChars(rs.BufferRead, 0, read, charBuffer, 0);
-                // ASCII decoding turns every byte above 127 into '?'.
-                rs.RequestData.Append(Encoding.ASCII.GetString(rs.BufferRead, 0, read));
+                int chars = rs.StreamDecode.GetChars(rs.BufferRead, 0, read, charBuffer, 0);
+                rs.RequestData.Append(charBuffer, 0, chars);
                 rs.ResponseStream.BeginRead(rs.BufferRead, 0, BUFFER_SIZE,
                     new AsyncCallback(ReadCallBack), rs);
             }

@@ -341,7 +341,7 @@ namespace WindowsFormsApplication1
         {
             if (false == this.ignore && null != this.SelectionChanged && !ignoreManualEvent)
             {
-                SelectionChangedEventArgs eventArgs = new SelectionChangedEventArgs(index, name, chkBox.Checked, ((DropDownListItem)ddlBox.SelectedItem).Value);
+                SelectionChangedEventArgs eventArgs = new SelectionChangedEventArgs(index, name, chkBox.Checked, ddlBox.SelectedItem == null ? currentConfID : ((DropDownListItem)ddlBox.SelectedItem).Value);
                 this.SelectionChanged(this, eventArgs);
             }
             else
@@ -467,8 +467,8 @@ namespace WindowsFormsApplication1
 
                 if (glH > Height)
                 {
-                    glW = Height;
-                    glH = (int)(glW / ratio);
+                    glH = Height;
+                    glW = (int)(glH * ratio);
                 }
 
                 // Centres the preview inside the enlarged tile.
@@ -535,6 +535,8 @@ namespace WindowsFormsApplication1
             {
                 components.Dispose();
             }
+            if (disposing && dummy != null)
+                dummy.Dispose();
             base.Dispose(disposing);
         }
 

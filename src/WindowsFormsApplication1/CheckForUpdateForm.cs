@@ -142,7 +142,8 @@ namespace WindowsFormsApplication1
         private void CheckForUpdateForm_Paint(object sender, PaintEventArgs e)
         {
             // Draws a 2 px frame because the form has no border.
-            e.Graphics.DrawRectangle(new Pen(Color.Black, 2), this.DisplayRectangle);
+            using (Pen pen = new Pen(Color.Black, 2))
+                e.Graphics.DrawRectangle(pen, this.DisplayRectangle);
         }
 
         protected override void Dispose(bool disposing)

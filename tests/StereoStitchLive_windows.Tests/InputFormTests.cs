@@ -63,6 +63,11 @@ namespace StereoStitchLive_windows.Tests
                 Ui.Raise(tile.OGLControl, "OnClick", System.EventArgs.Empty);
                 Assert.Equal(normal, tile.Bounds);
                 Assert.Equal(CameraInputComponent.w - 20, tile.OGLControl.Width);
+
+                // An 800x600 preview, too tall at the form's width, fills the form's height.
+                tile.Controls.OfType<ComboBox>().Single().SelectedIndex = 2;
+                Ui.Raise(tile.OGLControl, "OnClick", System.EventArgs.Empty);
+                Assert.Equal(new Size(inputs.ClientSize.Height * 4 / 3, inputs.ClientSize.Height), tile.OGLControl.Size);
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -53,6 +54,54 @@ namespace StereoStitchLive_windows.Tests
         public void Dispose()
         {
             listener.Close();
+        }
+    }
+
+    /// <summary>
+    /// An update server that fails: it holds each connection unanswered or, given a partial answer,
+    /// sends it and then resets the connection.
+    /// </summary>
+    sealed class BrokenServer : IDisposable
+    {
+        private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        private readonly List<Socket> clients = new List<Socket>();
+        public int Connections;
+
+        public BrokenServer(string partialAnswer)
+        {
+            listener.Start();
+            Properties.Settings.Default["UpdateServer"] = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        Socket client = listener.AcceptSocket();
+                        lock (clients)
+                            clients.Add(client);
+                        Interlocked.Increment(ref Connections);
+                        if (partialAnswer == null)
+                            continue;
+                        client.Receive(new byte[4096]);
+                        client.Send(Encoding.ASCII.GetBytes(partialAnswer));
+                        Thread.Sleep(500); // the answer's head is taken before the reset
+                        client.LingerState = new LingerOption(true, 0);
+                        client.Close();
+                    }
+                }
+                catch (Exception)
+                {
+                    // stopped
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
+            lock (clients)
+                clients.ForEach(client => client.Close());
         }
     }
 }

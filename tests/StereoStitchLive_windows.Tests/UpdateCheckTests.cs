@@ -41,14 +41,14 @@ namespace StereoStitchLive_windows.Tests
         public void CheckForUpdatesShowsTheDownloadLinkOfANewerVersion()
         {
             Ui.SetAutomaticUpdates(false);
-            using (ReleaseServer server = new ReleaseServer((Own.Major + 1) + ".0\n_beta\nFaster stitching\nNew anaglyph mode\n"))
+            using (ReleaseServer server = new ReleaseServer((Own.Major + 1) + ".0\n_beta\nFaster stitching\nGrößere Vorschau\n"))
             using (Form1 form = Ui.StartRegistered())
             {
                 LinkArea area;
                 string text = CheckOnDemand(form, out area);
                 string link = server.Address + "/software/StereoStitchLive_v" + (Own.Major + 1) + ".0_beta.zip";
                 Assert.Equal(link, text.Substring(area.Start, area.Length));
-                Assert.Contains("What's New\n----------------\nFaster stitching\nNew anaglyph mode\n", text);
+                Assert.Contains("What's New\n----------------\nFaster stitching\nGrößere Vorschau\n", text);
                 Assert.Equal(1, server.Requests);
             }
         }
@@ -63,6 +63,18 @@ namespace StereoStitchLive_windows.Tests
                     Assert.Equal("Your version is up-to-date", CheckOnDemand(form));
                 // The server is gone: nothing listens at the address any more.
                 Assert.StartsWith("No internet connection", CheckOnDemand(form));
+
+                // A server that never answers: the check gives up, and one asked meanwhile asks nothing more.
+                using (BrokenServer silent = new BrokenServer(null))
+                {
+                    Ui.Click(form, "btnCheckForUpdates");
+                    Ui.Pump(() => silent.Connections == 1);
+                    Assert.StartsWith("No internet connection", CheckOnDemand(form));
+                    Assert.Equal(1, silent.Connections);
+                }
+                // A connection lost in the middle of the answer.
+                using (new BrokenServer("HTTP/1.1 200 OK\r\nContent-Length: 100\r\n\r\n" + Own))
+                    Assert.StartsWith("No internet connection", CheckOnDemand(form));
             }
         }
 
