@@ -216,11 +216,10 @@ namespace WindowsFormsApplication1
 
             this.glControl.Click += GlControl_Click;
             this.glControl.Cursor = System.Windows.Forms.Cursors.Hand;
-            IntPtr thisContext = glContext;
             
             // Runs while glControl's context is fresh, before the preview has drawn anything in
             // it.
-            wglShareLists(dummyContext, thisContext);
+            wglShareLists(dummyContext, glContext);
             this.Controls.Add(glControl);
 
             ToolTip toolTip = new ToolTip();
@@ -402,7 +401,7 @@ namespace WindowsFormsApplication1
                 return;
 
             int cameraHeight = this.cameraSizes[currentConfID].Height;
-            float ratio = (float)this.cameraSizes[currentConfID].Width / (float)cameraHeight;
+            float ratio = (float)this.cameraSizes[currentConfID].Width / cameraHeight;
 
 
             int glT = 10,
@@ -446,7 +445,7 @@ namespace WindowsFormsApplication1
             float ratio;
 
             cameraHeight = this.cameraSizes[currentConfID].Height;
-            ratio = (float)this.cameraSizes[currentConfID].Width / (float)cameraHeight;
+            ratio = (float)this.cameraSizes[currentConfID].Width / cameraHeight;
 
             #region Preview Enlarged
             if (Enlarged == true)

@@ -16,7 +16,7 @@ namespace WindowsFormsApplication1
         /// <summary>
         /// Holds one byte: 1 means automatic checks are on.
         /// </summary>
-        private static string AutoUpdateFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData).ToString() + "\\StereoStitchLive\\update.bin";
+        private static string AutoUpdateFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\StereoStitchLive\\update.bin";
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.LinkLabel llStatus;
         private System.Windows.Forms.Button btnClose;

@@ -84,10 +84,10 @@ namespace WindowsFormsApplication1
             this.outputControl.Context.MakeCurrent(null);
             this.myParent = parent;
             // Here h is the parameter, not the field. A 1920 by 1080 source gives asp 1.78.
-            asp = (float)w / (float)h;
+            asp = (float)w / h;
             // The extra 40 pixels are the strip above the picture that holds the mode controls;
             // with Width 1416 the height becomes 40 + 796 = 836.
-            this.Height = 40 + (int)((float)this.Width / asp);
+            this.Height = 40 + (int)(this.Width / asp);
         }
 
         private void outputControl_Paint(object sender, PaintEventArgs args)
@@ -104,8 +104,8 @@ namespace WindowsFormsApplication1
             float deltaY = args.Y - this.oldY;
             // A drag across the full control width turns h by pi, and a drag across the full
             // height turns p by pi/2; 200 px on an 800 px wide control changes h by about 0.785.
-            h -= (float)(((float)deltaX / (float)this.outputControl.Width) * Math.PI);
-            p -= (float)(((float)deltaY / (float)this.outputControl.Height) * Math.PI * 0.5f);
+            h -= (float)((deltaX / this.outputControl.Width) * Math.PI);
+            p -= (float)((deltaY / this.outputControl.Height) * Math.PI * 0.5f);
             this.oldX = args.X;
             this.oldY = args.Y;
         }
