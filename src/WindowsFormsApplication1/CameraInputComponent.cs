@@ -512,12 +512,12 @@ namespace WindowsFormsApplication1
                 // With h = 312, the list top is 272 and the check box top is 232.
                 int p1 = Height - ddlHeight - 10;
                 ddlBox.Top = p1;
-                ddlBox.Height = 30;
+                ddlBox.Height = ddlHeight;
                 ddlBox.Left = glL;
                 ddlBox.Width = glControl.Width;
 
                 chkBox.Top = p1 - 10 - chkHeight;
-                chkBox.Height = 30;
+                chkBox.Height = chkHeight;
                 chkBox.Left = glL;
                 chkBox.Width = glControl.Width;
             }
