@@ -10,12 +10,12 @@ namespace ObraLia
     class CommandArgumentsList
     {
         private Dictionary<string, string> args;
-        private string[] PREFIXES;
+        private string[] knownKeys;
         public CommandArgumentsList()
         {
             args = new Dictionary<string, string>();
             args.Clear();
-            PREFIXES = null;
+            knownKeys = null;
         }
 
         /// <summary>
@@ -32,9 +32,9 @@ namespace ObraLia
                 return;
             List<string> p = new List<string>();
             p.AddRange(knownKeys);
-            if (PREFIXES != null)
-                p.AddRange(PREFIXES);
-            PREFIXES = p.ToArray();
+            if (this.knownKeys != null)
+                p.AddRange(this.knownKeys);
+            this.knownKeys = p.ToArray();
         }
 
         private bool StringArrayContainsString(string[] array, string element)
@@ -64,7 +64,7 @@ namespace ObraLia
                   
                     // An unknown key is skipped along with its value. With no filter set, a token
                     // not starting with "-" is still stored as a key, so ["x"] stores x=null.
-                    if (PREFIXES != null && StringArrayContainsString(PREFIXES, argumentsList[i]) == false)
+                    if (knownKeys != null && StringArrayContainsString(knownKeys, argumentsList[i]) == false)
                     {
                         i++;
 
@@ -132,7 +132,7 @@ namespace ObraLia
 
         public void ResetKnownKeys()
         {
-            PREFIXES = null;
+            knownKeys = null;
         }
 
         public void ClearArguments()
