@@ -510,13 +510,13 @@ namespace WindowsFormsApplication1
                 glControl.Height = (int)(glControl.Width / ratio);
 
                 // With h = 312, the list top is 272 and the check box top is 232.
-                int p1 = Height - ddlHeight - 10;
-                ddlBox.Top = p1;
+                int ddlTop = Height - ddlHeight - 10;
+                ddlBox.Top = ddlTop;
                 ddlBox.Height = ddlHeight;
                 ddlBox.Left = glL;
                 ddlBox.Width = glControl.Width;
 
-                chkBox.Top = p1 - 10 - chkHeight;
+                chkBox.Top = ddlTop - 10 - chkHeight;
                 chkBox.Height = chkHeight;
                 chkBox.Left = glL;
                 chkBox.Width = glControl.Width;

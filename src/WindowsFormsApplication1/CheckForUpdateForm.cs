@@ -86,7 +86,7 @@ namespace WindowsFormsApplication1
             llStatus.Refresh();
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void CheckForUpdateForm_Load(object sender, EventArgs e)
         {
             // Checked starts out false, so loading a true value fires CheckedChanged, which
             // rewrites the file with the same value.
@@ -217,7 +217,7 @@ namespace WindowsFormsApplication1
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Check For Updates";
             this.TopMost = true;
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.CheckForUpdateForm_Load);
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.CheckForUpdateForm_Paint);
             this.ResumeLayout(false);
             this.PerformLayout();

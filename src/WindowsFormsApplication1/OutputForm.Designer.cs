@@ -33,7 +33,7 @@ namespace WindowsFormsApplication1
             this.chkbox2D3D.TabIndex = 0;
             this.chkbox2D3D.Text = "checkBox1";
             this.chkbox2D3D.UseVisualStyleBackColor = true;
-            this.chkbox2D3D.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.chkbox2D3D.CheckedChanged += new System.EventHandler(this.chkbox2D3D_CheckedChanged);
             // 
             // cbAnaglyphMode
             // 
@@ -47,7 +47,7 @@ namespace WindowsFormsApplication1
             this.cbAnaglyphMode.Name = "cbAnaglyphMode";
             this.cbAnaglyphMode.Size = new System.Drawing.Size(180, 28);
             this.cbAnaglyphMode.TabIndex = 1;
-            this.cbAnaglyphMode.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
+            this.cbAnaglyphMode.SelectedIndexChanged += new System.EventHandler(this.cbAnaglyphMode_SelectedIndexChanged);
             // 
             // label1
             // 

@@ -292,7 +292,7 @@ namespace WindowsFormsApplication1
         {
         }
 
-        private void comboBox1_SelectedIndexChanged(object sender, System.EventArgs e)
+        private void cbAnaglyphMode_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             // The index goes to the engine as the anaglyph mode: 0 for "Normal Mode" and 1 for
             // red-cyan, in the order of the list items.
@@ -313,7 +313,7 @@ namespace WindowsFormsApplication1
             }
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void chkbox2D3D_CheckedChanged(object sender, EventArgs e)
         {
         }
 
